@@ -65,4 +65,98 @@ namespace ComDefinedInterfacesLib
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         void Clone([MarshalAs(UnmanagedType.Interface)] out IMelvirenStream ppstm);
     }
+
+    /// <summary>
+    /// IMarshal's members in its vtable order; every argument but the stream is passed as a raw
+    /// pointer.
+    /// </summary>
+    [ComImport,
+    InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+    Guid("00000003-0000-0000-C000-000000000046")] // IID_IMarshal
+    public interface IMelvirenMarshal
+    {
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetUnmarshalClass(IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags, IntPtr pCid);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetMarshalSizeMax(IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags, IntPtr pSize);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void MarshalInterface([MarshalAs(UnmanagedType.Interface)] IMelvirenStream pStm, IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void UnmarshalInterface([MarshalAs(UnmanagedType.Interface)] IMelvirenStream pStm, IntPtr riid, IntPtr ppv);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void ReleaseMarshalData([MarshalAs(UnmanagedType.Interface)] IMelvirenStream pStm);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void DisconnectObject(IntPtr dwReserved);
+    }
+
+    /// <summary>
+    /// IObjectSafety with 64-bit options; riid is a raw pointer to an interface id.
+    /// </summary>
+    [ComImport,
+    InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+    Guid("CB5BDC81-93C1-11CF-8F20-00805F2CD064")] // IID_IObjectSafety
+    public interface IMelvirenObjectSafety
+    {
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetInterfaceSafetyOptions(IntPtr riid, out long pdwSupportedOptions, out long pdwEnabledOptions);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetInterfaceSafetyOptions(IntPtr riid, long dwOptionSetMask, long dwEnabledOptions);
+    }
+
+    [ComImport,
+    InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+    Guid("1CF2B120-547D-101B-8E65-08002B2BD119")] // IID_IErrorInfo
+    public interface IMelvirenErrorInfo
+    {
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetGUID([In] IntPtr riid);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetSource([MarshalAs(UnmanagedType.BStr)] out string pBstrSource);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetDescription([MarshalAs(UnmanagedType.BStr)] out string pBstrDescription);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetHelpFile([MarshalAs(UnmanagedType.BStr)] out string pBstrHelpFile);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void GetHelpContext(out uint pdwHelpContext);
+    }
+
+    [ComImport,
+    InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+    Guid("DF0B3D60-548F-101B-8E65-08002B2BD119")] // IID_ISupportErrorInfo
+    public interface IMelvirenSupportErrorInfo
+    {
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void InterfaceSupportsErrorInfo([In] IntPtr riid);
+    }
+
+    [ComImport,
+    InterfaceType(ComInterfaceType.InterfaceIsIUnknown),
+    Guid("22F03340-547D-101B-8E65-08002B2BD119")] // IID_ICreateErrorInfo
+    public interface IMelvirenCreateErrorInfo
+    {
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetGUID([In] IntPtr riid);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetSource([In] IntPtr szSource);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetDescription([In] IntPtr szDescription);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetHelpFile([In] IntPtr szHelpFile);
+
+        [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
+        void SetHelpContext([In] uint dwHelpContext);
+    }
 }

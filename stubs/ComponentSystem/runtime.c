@@ -1,0 +1,209 @@
+/*
+ * Stand-in for the component system's native library (ComponentSystem.231): object model, BSTR
+ * and VARIANT helpers, and the MiniCom entry points that create objects.
+ */
+#include <stdlib.h>
+#include <string.h>
+#include "com.h"
+
+const GUID IID_IUnknown = {0x00000000, 0x0000, 0x0000, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
+
+extern const Class VariantCollClass, VariantEnumClass;
+
+/* The classes this library creates, by the CLSIDs of InteropClasses.cs. */
+static const Class *const classes[] = {
+    &VariantCollClass, &VariantEnumClass,
+};
+
+typedef HRESULT (*QueryInterfaceFn)(Iface *, const GUID *, void **);
+typedef uint32_t (*RefFn)(Iface *);
+
+int guid_equal(const GUID *a, const GUID *b)
+{
+    return memcmp(a, b, sizeof(GUID)) == 0;
+}
+
+HRESULT com_QueryInterface(Iface *self, const GUID *riid, void **ppv)
+{
+    Object *obj = self->self;
+    const IfaceEntry *e;
+    if (ppv == NULL)
+        return E_POINTER;
+    *ppv = NULL;
+    if (guid_equal(riid, &IID_IUnknown)) {
+        *ppv = &obj->face[0];
+    } else {
+        for (e = obj->cls->ifaces; e->iid != NULL; e++) {
+            if (guid_equal(riid, e->iid)) {
+                *ppv = &obj->face[e->face];
+                break;
+            }
+        }
+    }
+    if (*ppv == NULL)
+        return E_NOINTERFACE;
+    com_AddRef(self);
+    return S_OK;
+}
+
+uint32_t com_AddRef(Iface *self)
+{
+    return (uint32_t)__atomic_add_fetch(&self->self->refs, 1, __ATOMIC_SEQ_CST);
+}
+
+uint32_t com_Release(Iface *self)
+{
+    Object *obj = self->self;
+    int32_t refs = __atomic_sub_fetch(&obj->refs, 1, __ATOMIC_SEQ_CST);
+    if (refs == 0) {
+        if (obj->cls->fini != NULL)
+            obj->cls->fini(obj);
+        free(obj);
+    }
+    return (uint32_t)refs;
+}
+
+/* A new object of cls with one reference, handed out through its first face. */
+Object *com_new(const Class *cls)
+{
+    Object *obj = calloc(1, cls->size);
+    int i;
+    if (obj == NULL)
+        return NULL;
+    for (i = 0; i < MAX_FACES; i++) {
+        obj->face[i].vtbl = cls->vtbls[i];
+        obj->face[i].self = obj;
+    }
+    obj->refs = 1;
+    obj->cls = cls;
+    return obj;
+}
+
+BSTR bstr_alloc(const WCHAR *text, uint32_t chars)
+{
+    char *block = malloc(4 + (size_t)chars * 2 + 2);
+    BSTR s;
+    if (block == NULL)
+        return NULL;
+    *(uint32_t *)block = chars * 2;
+    s = (BSTR)(block + 4);
+    if (chars > 0)
+        memcpy(s, text, (size_t)chars * 2);
+    s[chars] = 0;
+    return s;
+}
+
+uint32_t bstr_len(BSTR s)
+{
+    return s == NULL ? 0 : *(uint32_t *)((char *)s - 4) / 2;
+}
+
+uint32_t wstr_len(const WCHAR *s)
+{
+    uint32_t n = 0;
+    while (s[n] != 0)
+        n++;
+    return n;
+}
+
+BSTR bstr_copy(BSTR s)
+{
+    return s == NULL ? NULL : bstr_alloc(s, bstr_len(s));
+}
+
+void bstr_free(BSTR s)
+{
+    if (s != NULL)
+        free((char *)s - 4);
+}
+
+/* COM identity: the IUnknown that an interface pointer answers with. */
+static Iface *identity(Iface *p)
+{
+    Iface *unk = NULL;
+    if (p == NULL || VCALL(p, 0, QueryInterfaceFn, &IID_IUnknown, (void **)&unk) != S_OK)
+        return p;
+    VCALL(unk, 2, RefFn);
+    return unk;
+}
+
+/* Bytes of the value that a VARIANT of this type holds, for types held in place. */
+static size_t value_size(uint16_t vt)
+{
+    switch (vt) {
+    case 0: case 1: return 0;                               /* EMPTY, NULL */
+    case 16: case 17: return 1;                             /* I1, UI1 */
+    case 2: case 11: case 18: return 2;                     /* I2, BOOL, UI2 */
+    case 3: case 4: case 10: case 19: case 22: case 23:     /* I4, R4, ERROR, UI4, INT, UINT */
+        return 4;
+    default: return 8;                                      /* R8, CY, DATE, I8, UI8 */
+    }
+}
+
+void variant_copy(VARIANT *dst, const VARIANT *src)
+{
+    *dst = *src;
+    if (src->vt == VT_BSTR)
+        dst->u.bstr = bstr_copy(src->u.bstr);
+    else if ((src->vt == VT_DISPATCH || src->vt == VT_UNKNOWN) && src->u.punk != NULL)
+        VCALL(src->u.punk, 1, RefFn);
+}
+
+void variant_clear(VARIANT *v)
+{
+    if (v->vt == VT_BSTR)
+        bstr_free(v->u.bstr);
+    else if ((v->vt == VT_DISPATCH || v->vt == VT_UNKNOWN) && v->u.punk != NULL)
+        VCALL(v->u.punk, 2, RefFn);
+    memset(v, 0, sizeof *v);
+}
+
+/* Same type and value: strings by text, objects by identity. */
+int variant_equal(const VARIANT *a, const VARIANT *b)
+{
+    if (a->vt != b->vt)
+        return 0;
+    switch (a->vt) {
+    case VT_BSTR:
+        return bstr_len(a->u.bstr) == bstr_len(b->u.bstr)
+            && memcmp(a->u.bstr ? a->u.bstr : (BSTR)"", b->u.bstr ? b->u.bstr : (BSTR)"",
+                      bstr_len(a->u.bstr) * 2) == 0;
+    case VT_DISPATCH:
+    case VT_UNKNOWN:
+        return identity(a->u.punk) == identity(b->u.punk);
+    case 5:                                                 /* R8 */
+        return a->u.dbl == b->u.dbl;
+    default:
+        return memcmp(&a->u, &b->u, value_size(a->vt)) == 0;
+    }
+}
+
+uint32_t MelvirenCoInitialize(void *reserved)
+{
+    (void)reserved;
+    return S_OK;
+}
+
+uint32_t MelvirenCoCreateInstance(const GUID *rclsid, Iface *outer, uint32_t context,
+                                  const GUID *riid, void **ppv)
+{
+    size_t i;
+    (void)context;
+    if (ppv == NULL)
+        return E_POINTER;
+    *ppv = NULL;
+    if (outer != NULL)
+        return CLASS_E_NOAGGREGATION;
+    for (i = 0; i < sizeof classes / sizeof classes[0]; i++) {
+        if (guid_equal(rclsid, &classes[i]->clsid)) {
+            Object *obj = com_new(classes[i]);
+            HRESULT hr;
+            if (obj == NULL)
+                return E_OUTOFMEMORY;
+            hr = com_QueryInterface(&obj->face[0], riid, ppv);
+            com_Release(&obj->face[0]);
+            return hr;
+        }
+    }
+    return REGDB_E_CLASSNOTREG;
+}
