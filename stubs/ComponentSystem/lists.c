@@ -10,27 +10,50 @@ static const GUID IID_ICollectionCpp = {0x038FA374, 0x9153, 0x4523, {0x86, 0xDF,
 static const GUID IID_IListCpp = {0x419d2525, 0x29f3, 0x4c7f, {0x94, 0x7c, 0x18, 0x3c, 0xfd, 0xf6, 0xc8, 0xfc}};
 static const GUID IID_IEnumeratorCpp = {0xb395fbc1, 0x0680, 0x4e73, {0x91, 0x9e, 0xf4, 0x0a, 0x24, 0x12, 0xe5, 0x7b}};
 
-typedef struct VariantArray { VARIANT *items; int32_t count, capacity; } VariantArray;
+/* A growable array of items of one size; VariantColl and VariantEnum hold VARIANTs in it and
+   DoubleColl doubles. */
+typedef struct Array { void *items; int32_t count, capacity; } Array;
+#define VARIANTS(a) ((VARIANT *)(a)->items)
+#define DOUBLES(a) ((double *)(a)->items)
 
-/* Makes room for one more item; 0 when memory runs out. */
-static int grow(void **items, int32_t count, int32_t *capacity, size_t item_size)
+static int in_range(const Array *a, int32_t index)
 {
-    if (count == *capacity) {
-        int32_t capacity2 = *capacity ? *capacity * 2 : 8;
-        void *items2 = realloc(*items, (size_t)capacity2 * item_size);
-        if (items2 == NULL)
-            return 0;
-        *items = items2;
-        *capacity = capacity2;
-    }
-    return 1;
+    return index >= 0 && index < a->count;
 }
 
-static void array_clear(VariantArray *a)
+/* Opens a place at index (0..count) for one more item, which the caller fills. */
+static HRESULT array_open(Array *a, size_t item_size, int32_t index)
+{
+    char *items;
+    if (index < 0 || index > a->count)
+        return DISP_E_BADINDEX;
+    if (a->count == a->capacity) {
+        int32_t capacity = a->capacity ? a->capacity * 2 : 8;
+        void *grown = realloc(a->items, (size_t)capacity * item_size);
+        if (grown == NULL)
+            return E_OUTOFMEMORY;
+        a->items = grown;
+        a->capacity = capacity;
+    }
+    items = a->items;
+    memmove(items + (index + 1) * item_size, items + index * item_size, (size_t)(a->count - index) * item_size);
+    a->count++;
+    return S_OK;
+}
+
+/* Closes the place of the item at index, which must be in range. */
+static void array_close(Array *a, size_t item_size, int32_t index)
+{
+    char *items = a->items;
+    a->count--;
+    memmove(items + index * item_size, items + (index + 1) * item_size, (size_t)(a->count - index) * item_size);
+}
+
+static void variants_clear(Array *a)
 {
     int32_t i;
     for (i = 0; i < a->count; i++)
-        variant_clear(&a->items[i]);
+        variant_clear(&VARIANTS(a)[i]);
     free(a->items);
     memset(a, 0, sizeof *a);
 }
@@ -38,7 +61,7 @@ static void array_clear(VariantArray *a)
 /* ---- VariantEnum (IEnumeratorCpp) ---- */
 
 /* steps counts the MoveNext calls that found an item: the current item is steps - 1. */
-typedef struct VariantEnum { Object base; VariantArray snapshot; int32_t steps; } VariantEnum;
+typedef struct VariantEnum { Object base; Array snapshot; int32_t steps; } VariantEnum;
 #define ENUM(itf) ((VariantEnum *)(itf)->self)
 
 static HRESULT enum_get_Current(Iface *self, VARIANT *current)
@@ -46,7 +69,7 @@ static HRESULT enum_get_Current(Iface *self, VARIANT *current)
     VariantEnum *e = ENUM(self);
     memset(current, 0, sizeof *current);
     if (e->steps > 0 && e->steps <= e->snapshot.count)
-        variant_copy(current, &e->snapshot.items[e->steps - 1]);
+        variant_copy(current, &VARIANTS(&e->snapshot)[e->steps - 1]);
     return S_OK;
 }
 
@@ -65,7 +88,7 @@ static void enum_Reset(Iface *self)
 
 static void enum_fini(Object *obj)
 {
-    array_clear(&((VariantEnum *)obj)->snapshot);
+    variants_clear(&((VariantEnum *)obj)->snapshot);
 }
 
 static void *const enum_vtbl[] = {
@@ -80,7 +103,7 @@ const Class VariantEnumClass = {
 
 /* ---- VariantColl (IListCpp, ICollectionCpp: one vtable serves both) ---- */
 
-typedef struct VariantColl { Object base; VariantArray list; } VariantColl;
+typedef struct VariantColl { Object base; Array list; } VariantColl;
 #define COLL(itf) (&((VariantColl *)(itf)->self)->list)
 
 static HRESULT coll_get_Count(Iface *self, int32_t *count)
@@ -91,7 +114,7 @@ static HRESULT coll_get_Count(Iface *self, int32_t *count)
 
 static HRESULT coll_GetEnumerator(Iface *self, Iface **enumerator)
 {
-    VariantArray *list = COLL(self);
+    Array *list = COLL(self);
     VariantEnum *e = (VariantEnum *)com_new(&VariantEnumClass);
     int32_t i;
     *enumerator = NULL;
@@ -104,7 +127,7 @@ static HRESULT coll_GetEnumerator(Iface *self, Iface **enumerator)
     }
     e->snapshot.capacity = list->count;
     for (i = 0; i < list->count; i++)
-        variant_copy(&e->snapshot.items[i], &list->items[i]);
+        variant_copy(&VARIANTS(&e->snapshot)[i], &VARIANTS(list)[i]);
     e->snapshot.count = list->count;
     *enumerator = &e->base.face[0];
     return S_OK;
@@ -112,10 +135,10 @@ static HRESULT coll_GetEnumerator(Iface *self, Iface **enumerator)
 
 static int32_t coll_IndexOf(Iface *self, VARIANT item)
 {
-    VariantArray *list = COLL(self);
+    Array *list = COLL(self);
     int32_t i;
     for (i = 0; i < list->count; i++)
-        if (variant_equal(&list->items[i], &item))
+        if (variant_equal(&VARIANTS(list)[i], &item))
             return i;
     return -1;
 }
@@ -127,15 +150,11 @@ static uint8_t coll_Contains(Iface *self, VARIANT item)
 
 static HRESULT coll_Insert(Iface *self, int32_t index, VARIANT item)
 {
-    VariantArray *list = COLL(self);
-    if (index < 0 || index > list->count)
-        return DISP_E_BADINDEX;
-    if (!grow((void **)&list->items, list->count, &list->capacity, sizeof(VARIANT)))
-        return E_OUTOFMEMORY;
-    memmove(&list->items[index + 1], &list->items[index], (size_t)(list->count - index) * sizeof(VARIANT));
-    variant_copy(&list->items[index], &item);
-    list->count++;
-    return S_OK;
+    Array *list = COLL(self);
+    HRESULT hr = array_open(list, sizeof(VARIANT), index);
+    if (hr == S_OK)
+        variant_copy(&VARIANTS(list)[index], &item);
+    return hr;
 }
 
 static int32_t coll_Add(Iface *self, VARIANT item)
@@ -146,26 +165,25 @@ static int32_t coll_Add(Iface *self, VARIANT item)
 
 static void coll_Clear(Iface *self)
 {
-    array_clear(COLL(self));
+    variants_clear(COLL(self));
 }
 
 static HRESULT coll_get_Item(Iface *self, int32_t index, VARIANT *item)
 {
-    VariantArray *list = COLL(self);
-    if (index < 0 || index >= list->count)
+    Array *list = COLL(self);
+    if (!in_range(list, index))
         return DISP_E_BADINDEX;
-    variant_copy(item, &list->items[index]);
+    variant_copy(item, &VARIANTS(list)[index]);
     return S_OK;
 }
 
 static HRESULT coll_RemoveAt(Iface *self, int32_t index)
 {
-    VariantArray *list = COLL(self);
-    if (index < 0 || index >= list->count)
+    Array *list = COLL(self);
+    if (!in_range(list, index))
         return DISP_E_BADINDEX;
-    variant_clear(&list->items[index]);
-    list->count--;
-    memmove(&list->items[index], &list->items[index + 1], (size_t)(list->count - index) * sizeof(VARIANT));
+    variant_clear(&VARIANTS(list)[index]);
+    array_close(list, sizeof(VARIANT), index);
     return S_OK;
 }
 
@@ -177,7 +195,7 @@ static HRESULT coll_Remove(Iface *self, VARIANT item)
 
 static void coll_fini(Object *obj)
 {
-    array_clear(&((VariantColl *)obj)->list);
+    variants_clear(&((VariantColl *)obj)->list);
 }
 
 static void *const coll_vtbl[] = {
@@ -190,4 +208,93 @@ static const IfaceEntry coll_ifaces[] = { {&IID_IListCpp, 0}, {&IID_ICollectionC
 const Class VariantCollClass = {
     {0x7e9a4972, 0x2019, 0x48e2, {0xbe, 0x89, 0xdc, 0xaa, 0xb1, 0xbb, 0xb3, 0x4e}},
     sizeof(VariantColl), {coll_vtbl}, coll_ifaces, coll_fini,
+};
+
+/* ---- DoubleColl (IListDoubleCpp): VariantColl's rules over doubles, Count in the last slot ---- */
+
+static const GUID IID_IListDoubleCpp = {0x593d0e6e, 0xafdb, 0x4127, {0xb6, 0x3b, 0x68, 0x7a, 0xf9, 0x77, 0x11, 0x39}};
+
+typedef struct DoubleColl { Object base; Array list; } DoubleColl;
+#define DCOLL(itf) (&((DoubleColl *)(itf)->self)->list)
+
+static int32_t dcoll_IndexOf(Iface *self, double item)
+{
+    Array *list = DCOLL(self);
+    int32_t i;
+    for (i = 0; i < list->count; i++)
+        if (DOUBLES(list)[i] == item)
+            return i;
+    return -1;
+}
+
+static uint8_t dcoll_Contains(Iface *self, double item)
+{
+    return dcoll_IndexOf(self, item) >= 0;
+}
+
+static HRESULT dcoll_Insert(Iface *self, int32_t index, double item)
+{
+    Array *list = DCOLL(self);
+    HRESULT hr = array_open(list, sizeof(double), index);
+    if (hr == S_OK)
+        DOUBLES(list)[index] = item;
+    return hr;
+}
+
+static int32_t dcoll_Add(Iface *self, double item)
+{
+    int32_t index = DCOLL(self)->count;
+    return dcoll_Insert(self, index, item) == S_OK ? index : -1;
+}
+
+static void dcoll_Clear(Iface *self)
+{
+    DCOLL(self)->count = 0;
+}
+
+static HRESULT dcoll_get_Item(Iface *self, int32_t index, double *item)
+{
+    Array *list = DCOLL(self);
+    if (!in_range(list, index))
+        return DISP_E_BADINDEX;
+    *item = DOUBLES(list)[index];
+    return S_OK;
+}
+
+static HRESULT dcoll_RemoveAt(Iface *self, int32_t index)
+{
+    Array *list = DCOLL(self);
+    if (!in_range(list, index))
+        return DISP_E_BADINDEX;
+    array_close(list, sizeof(double), index);
+    return S_OK;
+}
+
+static HRESULT dcoll_Remove(Iface *self, double item)
+{
+    int32_t index = dcoll_IndexOf(self, item);
+    return index < 0 ? S_OK : dcoll_RemoveAt(self, index);
+}
+
+static HRESULT dcoll_get_Count(Iface *self, int32_t *count)
+{
+    *count = DCOLL(self)->count;
+    return S_OK;
+}
+
+static void dcoll_fini(Object *obj)
+{
+    free(((DoubleColl *)obj)->list.items);
+}
+
+static void *const dcoll_vtbl[] = {
+    IUNKNOWN_SLOTS, (void *)dcoll_Contains, (void *)dcoll_Add, (void *)dcoll_Clear,
+    (void *)dcoll_IndexOf, (void *)dcoll_Insert, (void *)dcoll_get_Item, (void *)dcoll_Remove,
+    (void *)dcoll_RemoveAt, (void *)dcoll_get_Count,
+};
+static const IfaceEntry dcoll_ifaces[] = { {&IID_IListDoubleCpp, 0}, {NULL, 0} };
+
+const Class DoubleCollClass = {
+    {0x540a2535, 0x4ab1, 0x4a3d, {0x82, 0x04, 0xd3, 0xe5, 0x81, 0x46, 0x34, 0x06}},
+    sizeof(DoubleColl), {dcoll_vtbl}, dcoll_ifaces, dcoll_fini,
 };

@@ -2,17 +2,20 @@
  * Stand-in for the component system's native library (ComponentSystem.231): object model, BSTR
  * and VARIANT helpers, and the MiniCom entry points that create objects.
  */
+#include <iconv.h>
 #include <stdlib.h>
 #include <string.h>
 #include "com.h"
 
 const GUID IID_IUnknown = {0x00000000, 0x0000, 0x0000, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
 
-extern const Class VariantCollClass, VariantEnumClass;
+extern const Class VariantCollClass, VariantEnumClass, DoubleCollClass, MemoryStreamClass,
+    ErrorInfoImplClass, EventInfoCppImplClass, ObjectSafetyImplClass, GeneralValidationClass;
 
 /* The classes this library creates, by the CLSIDs of InteropClasses.cs. */
 static const Class *const classes[] = {
-    &VariantCollClass, &VariantEnumClass,
+    &VariantCollClass, &VariantEnumClass, &DoubleCollClass, &MemoryStreamClass,
+    &ErrorInfoImplClass, &EventInfoCppImplClass, &ObjectSafetyImplClass, &GeneralValidationClass,
 };
 
 typedef HRESULT (*QueryInterfaceFn)(Iface *, const GUID *, void **);
@@ -206,4 +209,85 @@ uint32_t MelvirenCoCreateInstance(const GUID *rclsid, Iface *outer, uint32_t con
         }
     }
     return REGDB_E_CLASSNOTREG;
+}
+
+/* The stand-in's classes are built in, so these paths are only kept: nothing is loaded from them. */
+static BSTR registry_path, external_so_path;
+
+static uint32_t keep_path(BSTR *kept, BSTR path)
+{
+    bstr_free(*kept);
+    *kept = bstr_copy(path);
+    return S_OK;
+}
+
+uint32_t MelvirenSetRegistryPath(BSTR path)
+{
+    return keep_path(&registry_path, path);
+}
+
+uint32_t MelvirenSetExternalSOPath(BSTR path)
+{
+    return keep_path(&external_so_path, path);
+}
+
+/* Converts between a BSTR and the C runtime's UTF-8 text; the result is the caller's to free. */
+static void *convert(const char *to, const char *from, const void *text, size_t bytes, size_t *out_bytes)
+{
+    iconv_t cd = iconv_open(to, from);
+    size_t room = bytes * 2 + 2;
+    char *out = malloc(room), *in = (char *)text, *end = out;
+    if (out != NULL) {
+        iconv(cd, &in, &bytes, &end, &room);
+        *out_bytes = (size_t)(end - out);
+        end[0] = end[1] = 0;
+    }
+    iconv_close(cd);
+    return out;
+}
+
+static char *to_utf8(BSTR s)
+{
+    size_t bytes;
+    return convert("UTF-8", "UTF-16LE", s, bstr_len(s) * 2, &bytes);
+}
+
+static BSTR from_utf8(const char *s)
+{
+    size_t bytes;
+    WCHAR *text = convert("UTF-16LE", "UTF-8", s, strlen(s), &bytes);
+    BSTR result = text == NULL ? NULL : bstr_alloc(text, (uint32_t)(bytes / 2));
+    free(text);
+    return result;
+}
+
+/* S_FALSE with a null value for a variable that is not set. */
+int32_t MelvirenGetEnvironmentVariableFromCRuntime(BSTR name, BSTR *value)
+{
+    char *key;
+    const char *found;
+    *value = NULL;
+    if (bstr_len(name) == 0)
+        return E_INVALIDARG;
+    key = to_utf8(name);
+    found = key == NULL ? NULL : getenv(key);
+    if (found != NULL)
+        *value = from_utf8(found);
+    free(key);
+    return found != NULL ? S_OK : S_FALSE;
+}
+
+/* A null or empty value removes the variable. */
+int32_t MelvirenSetEnvironmentVariableForCRuntime(BSTR name, BSTR value)
+{
+    char *key, *text;
+    int rc;
+    if (bstr_len(name) == 0)
+        return E_INVALIDARG;
+    key = to_utf8(name);
+    text = bstr_len(value) == 0 ? NULL : to_utf8(value);
+    rc = text == NULL ? unsetenv(key) : setenv(key, text, 1);
+    free(key);
+    free(text);
+    return rc == 0 ? S_OK : E_INVALIDARG;
 }
