@@ -116,6 +116,21 @@ namespace Melviren.ComponentSystem.Tests
         }
 
         [Fact]
+        public void EachSamplingRunStartsFromItsOwnCandidates()
+        {
+            ISamplingMethod first = Sampling(new HostServices(), 3, "A1", "A2");
+            first.Run();
+            ISamplingMethod second = Sampling(new HostServices(), 3, "B1");
+            second.Run();
+
+            Assert.Equal(3, Points(first.Samples).Count);
+            List<IPoint> samples = Points(second.Samples);
+            Assert.Equal(3, samples.Count);
+            Assert.All(samples, p => Assert.Null(p.get_Value("A1")));
+            Assert.All(samples, p => Assert.InRange(Value(p, "B1"), 0.0, 1.0));
+        }
+
+        [Fact]
         public void GridRoundsAndConstraintReordersCandidates()
         {
             var host = new HostServices();

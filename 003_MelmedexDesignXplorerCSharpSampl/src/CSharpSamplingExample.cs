@@ -197,6 +197,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
             int actualcount = 0;
 
             _samples = new List<IPoint>();
+            _randomsamples.Clear();
             List<IPoint> enabledpts = new List<IPoint>();
 
             int count = (pts != null ? pts.Count : 0);
