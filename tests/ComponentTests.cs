@@ -145,6 +145,60 @@ namespace Melviren.ComponentSystem.Tests
             Assert.Equal(3, enabled);
 
             Assert.Throws<COMException>(() => safety.SetInterfaceSafetyOptions(IntPtr.Zero, 4, 4));
+
+            var extended = new IObjectSafetyExtRemotable(new ObjectSafetyImpl());
+            extended.SetSupportedOptions((IntPtr)6);
+            Assert.Equal((IntPtr)6, extended.GetSupportedOptions());
+            extended.SetInterfaceSafetyOptions(IntPtr.Zero, 4, 4);
+            extended.GetInterfaceSafetyOptions(IntPtr.Zero, out supported, out enabled);
+            Assert.Equal(6, supported);
+            Assert.Equal(4, enabled);
+            Assert.Throws<COMException>(() => extended.SetInterfaceSafetyOptions(IntPtr.Zero, 1, 1));
+        }
+
+        [ComImport]
+        [Guid("00000001-0000-0000-C000-000000000046")]
+        [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+        private interface IClassFactory
+        {
+            void CreateInstance([MarshalAs(UnmanagedType.IUnknown)] object outer, ref Guid riid, out IntPtr ppv);
+            void LockServer(bool fLock);
+        }
+
+        [Fact]
+        public void MiniComCreatesThroughClassFactoriesAndTheManagedCallback()
+        {
+            Guid clsid = typeof(DoubleColl).GUID, iid = typeof(IClassFactory).GUID, list = typeof(IListDoubleCpp).GUID;
+            IntPtr created;
+            Assert.Equal(Definitions.S_OK, MiniCom.MelvirenCoGetClassObject(ref clsid, Definitions.CLSCTX_INPROC_SERVER, IntPtr.Zero, ref iid, out created));
+            var factory = (IClassFactory)Marshal.GetObjectForIUnknown(created);
+            factory.CreateInstance(null, ref list, out created);
+            var doubles = (IListDoubleCpp)Marshal.GetObjectForIUnknown(created);
+            doubles.Add(4.5);
+            Assert.Equal(4.5, doubles[0]);
+
+            Guid unknown = Guid.NewGuid();
+            Assert.Equal(0x80040154u, MiniCom.MelvirenCoCreateInstance(unknown, null, Definitions.CLSCTX_INPROC_SERVER, Definitions.IID_IMelvirenUnknown, out created));
+            Guid asked = Guid.Empty;
+            var made = new object();
+            Definitions.ClrCoCreateInstanceDelegate callback = (ref Guid rclsid, IntPtr outer, uint context, ref Guid riid, out IntPtr ppv) =>
+            {
+                asked = rclsid;
+                ppv = Marshal.GetIUnknownForObject(made);
+                return Definitions.S_OK;
+            };
+            MiniCom.MelvirenCoInitializeManaged(callback);
+            try
+            {
+                Assert.Equal(Definitions.S_OK, MiniCom.MelvirenCoCreateInstance(unknown, null, Definitions.CLSCTX_INPROC_SERVER, Definitions.IID_IMelvirenUnknown, out created));
+                Assert.Equal(unknown, asked);
+                Assert.Same(made, Marshal.GetObjectForIUnknown(created));
+            }
+            finally
+            {
+                MiniCom.MelvirenCoInitializeManaged(null);
+                GC.KeepAlive(callback);
+            }
         }
 
         [Fact]

@@ -64,6 +64,7 @@ struct Class {
     void *const *vtbls[MAX_FACES];
     const IfaceEntry *ifaces;          /* ended by a NULL iid */
     void (*fini)(Object *obj);         /* frees what the object holds, or NULL */
+    void (*init)(Object *obj);         /* sets a new object's first values, or NULL */
 };
 
 /* IUnknown, shared by every vtable as its first three slots. */

@@ -146,20 +146,22 @@ const Class EventInfoCppImplClass = {
     sizeof(EventInfo), {event_vtbl}, event_ifaces, event_fini,
 };
 
-/* ---- ObjectSafetyImpl (IObjectSafety) ---- */
+/* ---- ObjectSafetyImpl (IObjectSafety, and IObjectSafetyExt on the same vtable extended by its
+   supported-option members) ---- */
 
 static const GUID IID_IObjectSafety = {0xCB5BDC81, 0x93C1, 0x11CF, {0x8F, 0x20, 0x00, 0x80, 0x5F, 0x2C, 0xD0, 0x64}};
+static const GUID IID_IObjectSafetyExt = {0x9e91a4da, 0x653a, 0x44c6, {0x85, 0x5b, 0x70, 0xf4, 0x81, 0x3b, 0xa0, 0x8e}};
 
 /* INTERFACESAFE_FOR_UNTRUSTED_CALLER | INTERFACESAFE_FOR_UNTRUSTED_DATA */
-#define SUPPORTED_OPTIONS 0x3
+#define DEFAULT_SUPPORTED_OPTIONS 0x3
 
-typedef struct ObjectSafety { Object base; int64_t enabled; } ObjectSafety;
+typedef struct ObjectSafety { Object base; int64_t enabled; intptr_t supported; } ObjectSafety;
 #define SAFETY(itf) ((ObjectSafety *)(itf)->self)
 
 static HRESULT safety_GetInterfaceSafetyOptions(Iface *self, const GUID *riid, int64_t *supported, int64_t *enabled)
 {
     (void)riid;
-    *supported = SUPPORTED_OPTIONS;
+    *supported = SAFETY(self)->supported;
     *enabled = SAFETY(self)->enabled;
     return S_OK;
 }
@@ -168,18 +170,34 @@ static HRESULT safety_SetInterfaceSafetyOptions(Iface *self, const GUID *riid, i
 {
     ObjectSafety *s = SAFETY(self);
     (void)riid;
-    if (mask & ~(int64_t)SUPPORTED_OPTIONS)
+    if (mask & ~(int64_t)s->supported)
         return E_FAIL;
     s->enabled = (s->enabled & ~mask) | (enabled & mask);
     return S_OK;
 }
 
+static intptr_t safety_GetSupportedOptions(Iface *self)
+{
+    return SAFETY(self)->supported;
+}
+
+static void safety_SetSupportedOptions(Iface *self, intptr_t supported)
+{
+    SAFETY(self)->supported = supported;
+}
+
+static void safety_init(Object *obj)
+{
+    ((ObjectSafety *)obj)->supported = DEFAULT_SUPPORTED_OPTIONS;
+}
+
 static void *const safety_vtbl[] = {
     IUNKNOWN_SLOTS, (void *)safety_GetInterfaceSafetyOptions, (void *)safety_SetInterfaceSafetyOptions,
+    (void *)safety_GetSupportedOptions, (void *)safety_SetSupportedOptions,
 };
-static const IfaceEntry safety_ifaces[] = { {&IID_IObjectSafety, 0}, {NULL, 0} };
+static const IfaceEntry safety_ifaces[] = { {&IID_IObjectSafety, 0}, {&IID_IObjectSafetyExt, 0}, {NULL, 0} };
 
 const Class ObjectSafetyImplClass = {
     {0xca99d99c, 0x702c, 0x447f, {0x98, 0x19, 0xed, 0x29, 0xee, 0xff, 0x1d, 0x4c}},
-    sizeof(ObjectSafety), {safety_vtbl}, safety_ifaces, NULL,
+    sizeof(ObjectSafety), {safety_vtbl}, safety_ifaces, NULL, safety_init,
 };

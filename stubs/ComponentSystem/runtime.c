@@ -79,6 +79,8 @@ Object *com_new(const Class *cls)
     }
     obj->refs = 1;
     obj->cls = cls;
+    if (cls->init != NULL)
+        cls->init(obj);
     return obj;
 }
 
@@ -181,34 +183,129 @@ int variant_equal(const VARIANT *a, const VARIANT *b)
     }
 }
 
+/* The managed creation callback of MelvirenCoInitializeManaged, for the CLSIDs this library does
+   not know; NULL until one is handed in. */
+typedef uint32_t (*ManagedCreateFn)(const GUID *rclsid, Iface *outer, uint32_t context,
+                                    const GUID *riid, void **ppv);
+static ManagedCreateFn managed_create;
+
 uint32_t MelvirenCoInitialize(void *reserved)
 {
     (void)reserved;
     return S_OK;
 }
 
-uint32_t MelvirenCoCreateInstance(const GUID *rclsid, Iface *outer, uint32_t context,
-                                  const GUID *riid, void **ppv)
+uint32_t MelvirenCoInitializeManaged(ManagedCreateFn callback)
+{
+    managed_create = callback;
+    return S_OK;
+}
+
+uint32_t MelvirenCoUninitialize(void)
+{
+    return S_OK;
+}
+
+static const Class *find_class(const GUID *rclsid)
 {
     size_t i;
-    (void)context;
+    for (i = 0; i < sizeof classes / sizeof classes[0]; i++) {
+        if (guid_equal(rclsid, &classes[i]->clsid))
+            return classes[i];
+    }
+    return NULL;
+}
+
+/* A new object of cls, handed out through riid; shared by MelvirenCoCreateInstance and the class
+   factories of MelvirenCoGetClassObject. */
+static HRESULT create(const Class *cls, Iface *outer, const GUID *riid, void **ppv)
+{
+    Object *obj;
+    HRESULT hr;
     if (ppv == NULL)
         return E_POINTER;
     *ppv = NULL;
     if (outer != NULL)
         return CLASS_E_NOAGGREGATION;
-    for (i = 0; i < sizeof classes / sizeof classes[0]; i++) {
-        if (guid_equal(rclsid, &classes[i]->clsid)) {
-            Object *obj = com_new(classes[i]);
-            HRESULT hr;
-            if (obj == NULL)
-                return E_OUTOFMEMORY;
-            hr = com_QueryInterface(&obj->face[0], riid, ppv);
-            com_Release(&obj->face[0]);
-            return hr;
-        }
-    }
+    obj = com_new(cls);
+    if (obj == NULL)
+        return E_OUTOFMEMORY;
+    hr = com_QueryInterface(&obj->face[0], riid, ppv);
+    com_Release(&obj->face[0]);
+    return hr;
+}
+
+uint32_t MelvirenCoCreateInstance(const GUID *rclsid, Iface *outer, uint32_t context,
+                                  const GUID *riid, void **ppv)
+{
+    const Class *cls = find_class(rclsid);
+    if (cls != NULL)
+        return create(cls, outer, riid, ppv);
+    if (managed_create != NULL)
+        return managed_create(rclsid, outer, context, riid, ppv);
+    if (ppv != NULL)
+        *ppv = NULL;
     return REGDB_E_CLASSNOTREG;
+}
+
+/* ---- The class factory (IClassFactory) that MelvirenCoGetClassObject hands out for a class ---- */
+
+static const GUID IID_IClassFactory = {0x00000001, 0x0000, 0x0000, {0xC0, 0, 0, 0, 0, 0, 0, 0x46}};
+
+typedef struct ClassFactory { Object base; const Class *target; } ClassFactory;
+
+static HRESULT factory_CreateInstance(Iface *self, Iface *outer, const GUID *riid, void **ppv)
+{
+    return create(((ClassFactory *)self->self)->target, outer, riid, ppv);
+}
+
+static HRESULT factory_LockServer(Iface *self, int32_t lock)
+{
+    (void)self;
+    (void)lock;
+    return S_OK;
+}
+
+static void *const factory_vtbl[] = {
+    IUNKNOWN_SLOTS, (void *)factory_CreateInstance, (void *)factory_LockServer,
+};
+static const IfaceEntry factory_ifaces[] = { {&IID_IClassFactory, 0}, {NULL, 0} };
+static const Class ClassFactoryClass = { {0}, sizeof(ClassFactory), {factory_vtbl}, factory_ifaces, NULL };
+
+uint32_t MelvirenCoGetClassObject(const GUID *rclsid, uint32_t context, void *server_info,
+                                  const GUID *riid, void **ppv)
+{
+    const Class *cls = find_class(rclsid);
+    ClassFactory *factory;
+    HRESULT hr;
+    (void)context;
+    (void)server_info;
+    if (ppv == NULL)
+        return E_POINTER;
+    *ppv = NULL;
+    if (cls == NULL)
+        return REGDB_E_CLASSNOTREG;
+    factory = (ClassFactory *)com_new(&ClassFactoryClass);
+    if (factory == NULL)
+        return E_OUTOFMEMORY;
+    factory->target = cls;
+    hr = com_QueryInterface(&factory->base.face[0], riid, ppv);
+    com_Release(&factory->base.face[0]);
+    return hr;
+}
+
+/* The event sink the component system publishes to, held until it is replaced or cleared. */
+static Iface *event_handler;
+
+uint32_t MelvirenSetEventHandler(Iface *handler)
+{
+    Iface *previous = event_handler;
+    if (handler != NULL)
+        VCALL(handler, 1, RefFn);
+    event_handler = handler;
+    if (previous != NULL)
+        VCALL(previous, 2, RefFn);
+    return S_OK;
 }
 
 /* The stand-in's classes are built in, so these paths are only kept: nothing is loaded from them. */
@@ -229,6 +326,15 @@ uint32_t MelvirenSetRegistryPath(BSTR path)
 uint32_t MelvirenSetExternalSOPath(BSTR path)
 {
     return keep_path(&external_so_path, path);
+}
+
+/* MiniCom.MELVIRENRegistryLoadConfig: which registries to load from; kept as the paths are. */
+static int32_t registry_load_config;
+
+uint32_t MelvirenSetRegistryLoadConfiguration(int32_t flags)
+{
+    registry_load_config = flags;
+    return S_OK;
 }
 
 /* Converts between a BSTR and the C runtime's UTF-8 text; the result is the caller's to free. */

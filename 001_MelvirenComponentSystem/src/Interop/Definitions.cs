@@ -28,12 +28,12 @@ namespace Melviren.ComponentSystem.Interop
 
         /// <summary>
         /// The managed creation callback handed to MelvirenCoInitializeManaged; its arguments follow
-        /// MelvirenCoCreateInstance.
+        /// MelvirenCoCreateInstance, with the GUIDs by reference as REFCLSID and REFIID.
         /// </summary>
-        public delegate uint ClrCoCreateInstanceDelegate([MarshalAs(UnmanagedType.LPStruct)][In] Guid rclsid,
+        public delegate uint ClrCoCreateInstanceDelegate([In] ref Guid rclsid,
                                                          IntPtr pUnkOuter,
                                                          uint dwClsContext,
-                                                         [MarshalAs(UnmanagedType.LPStruct)][In] Guid riid,
+                                                         [In] ref Guid riid,
                                                          out IntPtr ppv);
     }
 }
