@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Melviren.ComponentSystem;
@@ -128,6 +129,36 @@ namespace Melviren.ComponentSystem.Tests
             Assert.Equal(3, samples.Count);
             Assert.All(samples, p => Assert.Null(p.get_Value("A1")));
             Assert.All(samples, p => Assert.InRange(Value(p, "B1"), 0.0, 1.0));
+        }
+
+        private static IListCpp Integers(params int[] values)
+        {
+            IListCpp list = new VariantColl();
+            foreach (int value in values)
+                list.Add(value);
+            return list;
+        }
+
+        [Fact]
+        public void IntegerListParametersAreReadAsNumbers()
+        {
+            ISamplingMethod sampling = Sampling(new HostServices(), 4, "P1");
+            sampling.AddIntegerListVariable("P2", Integers(1, 2, 3), 1);
+            sampling.Run();
+            List<IPoint> samples = Points(sampling.Samples);
+            Assert.Equal(4, samples.Count);
+            double nearest = samples.SelectMany((p, i) => samples.Skip(i + 1).Select(q => Math.Sqrt(
+                Math.Pow(Value(p, "P1") - Value(q, "P1"), 2) + Math.Pow((int)p.get_Value("P2") - (int)q.get_Value("P2"), 2)))).Min();
+            Assert.Equal(nearest, (double)sampling.get_Setting("MinDistance"), 12);
+
+            // LessThan 2 on P2 adds P2 - 2 to the cost of Y = P1.
+            var host = new HostServices();
+            IOptimizationMethod optimizer = Optimizer(host, 20, 3);
+            optimizer.AddIntegerListVariable("P2", Integers(1, 2, 3), 1);
+            optimizer.AddConstraint("P2", enumConstraintType.enumConstraintType_LessThan, 2.0, 0.0, 1.0, false);
+            optimizer.Run();
+            var cheapest = host.History.Distinct().OrderBy(p => Value(p, "P1") + (int)p.get_Value("P2")).Take(3);
+            Assert.Equal(cheapest, Points(optimizer.Candidates));
         }
 
         [Fact]

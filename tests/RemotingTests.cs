@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -5,6 +7,7 @@ using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using ComDefinedInterfacesLib;
 using Melviren.ComponentSystem;
 using Melviren.ComponentSystem.Interop;
 using Xunit;
@@ -61,8 +64,7 @@ namespace Melviren.ComponentSystem.Tests
                 finally
                 {
                     server.Kill();
-                    if (remote.Chan != null)
-                        remote.Dispose();
+                    remote.Dispose();
                 }
             }
         }
@@ -77,6 +79,25 @@ namespace Melviren.ComponentSystem.Tests
                 Received = iInfo;
                 SeenTopic = iInfo.Topic;
                 iInfo.Name = "renamed";
+            }
+        }
+
+        private class StreamMarshal : IMelvirenMarshal
+        {
+            public List<string> Calls = new List<string>();
+
+            public void GetUnmarshalClass(IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags, IntPtr pCid) { Calls.Add("GetUnmarshalClass"); }
+            public void GetMarshalSizeMax(IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags, IntPtr pSize) { Calls.Add("GetMarshalSizeMax"); }
+            public void UnmarshalInterface(IMelvirenStream pStm, IntPtr riid, IntPtr ppv) { Calls.Add("UnmarshalInterface"); }
+            public void ReleaseMarshalData(IMelvirenStream pStm) { Calls.Add("ReleaseMarshalData"); }
+            public void DisconnectObject(IntPtr dwReserved) { Calls.Add("DisconnectObject"); }
+
+            public void MarshalInterface(IMelvirenStream pStm, IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags)
+            {
+                Calls.Add("MarshalInterface");
+                byte[] data = { 1, 2, 3 };
+                uint written;
+                pStm.Write(out data[0], 3, out written);
             }
         }
 
@@ -107,6 +128,20 @@ namespace Melviren.ComponentSystem.Tests
             Assert.IsType<IEventInfoCppRemotable>(observer.Received);
             Assert.Equal("disk", observer.SeenTopic);
             Assert.Equal("renamed", record.Name);
+
+            var marshal = new StreamMarshal();
+            var wrapper = new IMarshalRemotable(marshal);
+            var stream = new MemoryStream();
+            wrapper.GetUnmarshalClass(IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            wrapper.GetMarshalSizeMax(IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            wrapper.MarshalInterface(stream, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
+            wrapper.UnmarshalInterface(stream, IntPtr.Zero, IntPtr.Zero);
+            wrapper.ReleaseMarshalData(stream);
+            wrapper.DisconnectObject(IntPtr.Zero);
+            Assert.Equal(new[] { "GetUnmarshalClass", "GetMarshalSizeMax", "MarshalInterface", "UnmarshalInterface", "ReleaseMarshalData", "DisconnectObject" }, marshal.Calls);
+            ulong used;
+            stream.GetSizeUsed(out used);
+            Assert.Equal(3UL, used);
         }
     }
 }

@@ -247,17 +247,17 @@ namespace Melviren.ComponentSystem
 
         public virtual void MarshalInterface(ComDefinedInterfacesLib.IMelvirenStream pStm, IntPtr riid, IntPtr pv, IntPtr dwDestContext, IntPtr pvDestContext, IntPtr mshlflags)
         {
-            // can't redirect to implementation :(
+            ((ComDefinedInterfacesLib.IMelvirenMarshal)_impl).MarshalInterface(pStm, riid, pv, dwDestContext, pvDestContext, mshlflags);
         }
 
         public virtual void UnmarshalInterface(ComDefinedInterfacesLib.IMelvirenStream pStm, IntPtr riid, IntPtr ppv)
         {
-            // can't redirect to implementation :(
+            ((ComDefinedInterfacesLib.IMelvirenMarshal)_impl).UnmarshalInterface(pStm, riid, ppv);
         }
 
         public virtual void ReleaseMarshalData(ComDefinedInterfacesLib.IMelvirenStream pStm)
         {
-            // can't redirect to implementation :(
+            ((ComDefinedInterfacesLib.IMelvirenMarshal)_impl).ReleaseMarshalData(pStm);
         }
 
         public virtual void DisconnectObject(IntPtr dwReserved)

@@ -20,13 +20,13 @@ namespace Melmedex.DesignXplorer.CSharpOptimizerExample
                 switch (type)
                 {
                     case MyObjectiveType.Minimize:
-                        f = (double)point.get_Value(objectiveid);
+                        f = Convert.ToDouble(point.get_Value(objectiveid));
                         break;
                     case MyObjectiveType.Maximize:
-                        f = -(double)point.get_Value(objectiveid);
+                        f = -Convert.ToDouble(point.get_Value(objectiveid));
                         break;
                     case MyObjectiveType.SeekTarget:
-                        f = Math.Abs((double)_objectivesvalues[objectiveid][0] - (double)point.get_Value(objectiveid));
+                        f = Math.Abs(Convert.ToDouble(_objectivesvalues[objectiveid][0]) - Convert.ToDouble(point.get_Value(objectiveid)));
                         break;
                     default: break;
                 }
@@ -47,17 +47,17 @@ namespace Melmedex.DesignXplorer.CSharpOptimizerExample
                 switch (type)
                 {
                     case MyConstraintType.LessThan:
-                        g = (double)point.get_Value(constraintid) - (double)_constraintsvalues[constraintid][0];
+                        g = Convert.ToDouble(point.get_Value(constraintid)) - Convert.ToDouble(_constraintsvalues[constraintid][0]);
                         break;
                     case MyConstraintType.GreaterThan:
-                        g = (double)_constraintsvalues[constraintid][0] - (double)point.get_Value(constraintid);
+                        g = Convert.ToDouble(_constraintsvalues[constraintid][0]) - Convert.ToDouble(point.get_Value(constraintid));
                         break;
                     case MyConstraintType.EqualTo:
-                        g = Math.Abs((double)point.get_Value(constraintid) - (double)_constraintsvalues[constraintid][0]);
+                        g = Math.Abs(Convert.ToDouble(point.get_Value(constraintid)) - Convert.ToDouble(_constraintsvalues[constraintid][0]));
                         break;
                     case MyConstraintType.Between:
-                        double g1 = (double)_constraintsvalues[constraintid][0] - (double)point.get_Value(constraintid);
-                        double g2 = (double)point.get_Value(constraintid) - (double)_constraintsvalues[constraintid][1];
+                        double g1 = Convert.ToDouble(_constraintsvalues[constraintid][0]) - Convert.ToDouble(point.get_Value(constraintid));
+                        double g2 = Convert.ToDouble(point.get_Value(constraintid)) - Convert.ToDouble(_constraintsvalues[constraintid][1]);
                         // The larger side decides. For Between [0, 10] with a value of 12, g1 =
                         // -12 and g2 = 2, so g = 2.
                         g = Math.Max(g1, g2);

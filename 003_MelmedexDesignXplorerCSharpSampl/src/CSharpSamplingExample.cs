@@ -386,7 +386,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
                     for (int j = 0; j < nbparam && dist2 < mindist; j++)
                     {
                         string parametertype = _parameters[j];
-                        double diff = (double)pt.get_Value(parametertype) - (double)pt2.get_Value(parametertype);
+                        double diff = Convert.ToDouble(pt.get_Value(parametertype)) - Convert.ToDouble(pt2.get_Value(parametertype));
                         dist2 += diff * diff;
                     }
 
@@ -412,7 +412,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
             for (int j = 0; j < nbparam; j++)
             {
                 string parametertype = _parameters[j];
-                diff = (double)pti.get_Value(parametertype) - (double)ptj.get_Value(parametertype);
+                diff = Convert.ToDouble(pti.get_Value(parametertype)) - Convert.ToDouble(ptj.get_Value(parametertype));
                 dist2 += diff * diff;
             }
             return dist2;

@@ -92,7 +92,8 @@ namespace Melviren.ComponentSystem.Interop
         /// </summary>
         public void Dispose()
         {
-            ChannelServices.UnregisterChannel(_chan);
+            if (_chan != null)
+                ChannelServices.UnregisterChannel(_chan);
         }
 
         private string _ip = "localhost";
