@@ -216,23 +216,26 @@ static const Class *find_class(const GUID *rclsid)
     return NULL;
 }
 
+/* Hands a new object out through riid; the object goes away if it does not serve riid. */
+static HRESULT hand_out(Object *obj, const GUID *riid, void **ppv)
+{
+    HRESULT hr = com_QueryInterface(&obj->face[0], riid, ppv);
+    com_Release(&obj->face[0]);
+    return hr;
+}
+
 /* A new object of cls, handed out through riid; shared by MelvirenCoCreateInstance and the class
    factories of MelvirenCoGetClassObject. */
 static HRESULT create(const Class *cls, Iface *outer, const GUID *riid, void **ppv)
 {
     Object *obj;
-    HRESULT hr;
     if (ppv == NULL)
         return E_POINTER;
     *ppv = NULL;
     if (outer != NULL)
         return CLASS_E_NOAGGREGATION;
     obj = com_new(cls);
-    if (obj == NULL)
-        return E_OUTOFMEMORY;
-    hr = com_QueryInterface(&obj->face[0], riid, ppv);
-    com_Release(&obj->face[0]);
-    return hr;
+    return obj == NULL ? E_OUTOFMEMORY : hand_out(obj, riid, ppv);
 }
 
 uint32_t MelvirenCoCreateInstance(const GUID *rclsid, Iface *outer, uint32_t context,
@@ -277,7 +280,6 @@ uint32_t MelvirenCoGetClassObject(const GUID *rclsid, uint32_t context, void *se
 {
     const Class *cls = find_class(rclsid);
     ClassFactory *factory;
-    HRESULT hr;
     (void)context;
     (void)server_info;
     if (ppv == NULL)
@@ -289,9 +291,7 @@ uint32_t MelvirenCoGetClassObject(const GUID *rclsid, uint32_t context, void *se
     if (factory == NULL)
         return E_OUTOFMEMORY;
     factory->target = cls;
-    hr = com_QueryInterface(&factory->base.face[0], riid, ppv);
-    com_Release(&factory->base.face[0]);
-    return hr;
+    return hand_out(&factory->base, riid, ppv);
 }
 
 /* The event sink the component system publishes to, held until it is replaced or cleared. */
