@@ -125,6 +125,7 @@ namespace Melviren.ComponentSystem.Tests
             second.Run();
 
             Assert.Equal(3, Points(first.Samples).Count);
+            Assert.All(Points(first.Samples), p => Assert.InRange(Value(p, "A1"), 0.0, 1.0));
             List<IPoint> samples = Points(second.Samples);
             Assert.Equal(3, samples.Count);
             Assert.All(samples, p => Assert.Null(p.get_Value("A1")));

@@ -58,8 +58,8 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
         private Random _random;
 
         // Samples
-        private static List<IPoint> _samples = new List<IPoint>();
-        private static List<IPoint> _randomsamples = new List<IPoint>();
+        private List<IPoint> _samples = new List<IPoint>();
+        private List<IPoint> _randomsamples = new List<IPoint>();
 
         // MinMax Min Distance
         private double _maxmindist;
