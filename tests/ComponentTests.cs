@@ -180,10 +180,12 @@ namespace Melviren.ComponentSystem.Tests
             Guid unknown = Guid.NewGuid();
             Assert.Equal(0x80040154u, MiniCom.MelvirenCoCreateInstance(unknown, null, Definitions.CLSCTX_INPROC_SERVER, Definitions.IID_IMelvirenUnknown, out created));
             Guid asked = Guid.Empty;
+            IntPtr seenOuter = IntPtr.Zero, aggregator = Marshal.GetIUnknownForObject(new object());
             var made = new object();
             Definitions.ClrCoCreateInstanceDelegate callback = (ref Guid rclsid, IntPtr outer, uint context, ref Guid riid, out IntPtr ppv) =>
             {
                 asked = rclsid;
+                seenOuter = outer;
                 ppv = Marshal.GetIUnknownForObject(made);
                 return Definitions.S_OK;
             };
@@ -193,6 +195,9 @@ namespace Melviren.ComponentSystem.Tests
                 Assert.Equal(Definitions.S_OK, MiniCom.MelvirenCoCreateInstance(unknown, null, Definitions.CLSCTX_INPROC_SERVER, Definitions.IID_IMelvirenUnknown, out created));
                 Assert.Equal(unknown, asked);
                 Assert.Same(made, Marshal.GetObjectForIUnknown(created));
+                Assert.Same(made, Marshal.GetObjectForIUnknown(MiniCom.MelvirenCoCreateInstance(typeof(ComponentTests), aggregator)));
+                Assert.Equal(typeof(ComponentTests).GUID, asked);
+                Assert.Equal(aggregator, seenOuter);
             }
             finally
             {

@@ -28,6 +28,11 @@ namespace Melviren.ComponentSystem.Tests
         [Fact]
         public void RemotingCarriesCallsToTheServersNativeObjects()
         {
+            // Mono's TcpChannel is not securable, so RegisterPort fails and leaves nothing to dispose.
+            var refused = new RemotingConfig();
+            Assert.Throws<RemotingException>(() => refused.RegisterPort(true));
+            refused.Dispose();
+
             var remote = new RemotingConfig();
             remote.Port = FreePort();
             string example = Path.Combine(Path.GetDirectoryName(typeof(RemotingTests).Assembly.Location), "RemotingExample.exe");

@@ -26,7 +26,7 @@ namespace Melviren.ComponentSystem
         new void Write(out byte pv, UInt32 cb, out UInt32 pcbWritten);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        new void Seek(Int64 dlibMove, Int64 dwOrigin, out UInt64 plibNewPosition);
+        new void Seek(Int64 dlibMove, UInt32 dwOrigin, out UInt64 plibNewPosition);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         new void SetSize(UInt64 libNewSize);
@@ -36,16 +36,16 @@ namespace Melviren.ComponentSystem
             UInt64 cb, out UInt64 pcbRead, out UInt64 pcbWritten);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        new void Commit(Int64 grfCommitFlags);
+        new void Commit(UInt32 grfCommitFlags);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         new void Revert();
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        new void LockRegion(UInt64 libOffset, UInt64 cb, Int64 dwLockType);
+        new void LockRegion(UInt64 libOffset, UInt64 cb, UInt32 dwLockType);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        new void UnlockRegion(UInt64 libOffset, UInt64 cb, Int64 dwLockType);
+        new void UnlockRegion(UInt64 libOffset, UInt64 cb, UInt32 dwLockType);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         new void Stat(out ANSSTATSTG statStg, /*[in]*/ UInt32 grfStatFlag);

@@ -32,7 +32,7 @@ namespace Melviren.ComponentSystem
         /// the position after the move.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Seek(long dlibMove, long dwOrigin, out ulong plibNewPosition);
+        public virtual extern void Seek(long dlibMove, uint dwOrigin, out ulong plibNewPosition);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void SetSize(ulong libNewSize);
@@ -41,16 +41,16 @@ namespace Melviren.ComponentSystem
         public virtual extern void CopyTo([MarshalAs(UnmanagedType.Interface)] ComDefinedInterfacesLib.IMelvirenStream pstm, ulong cb, out ulong pcbRead, out ulong pcbWritten);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void Commit(long grfCommitFlags);
+        public virtual extern void Commit(uint grfCommitFlags);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
         public virtual extern void Revert();
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void LockRegion(ulong libOffset, ulong cb, long dwLockType);
+        public virtual extern void LockRegion(ulong libOffset, ulong cb, uint dwLockType);
 
         [MethodImpl(MethodImplOptions.InternalCall)]
-        public virtual extern void UnlockRegion(ulong libOffset, ulong cb, long dwLockType);
+        public virtual extern void UnlockRegion(ulong libOffset, ulong cb, uint dwLockType);
 
         /// <summary>
         /// The runtime fills statStg from the native STATSTG layout, so ANSSTATSTG must keep its

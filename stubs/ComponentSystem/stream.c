@@ -80,7 +80,7 @@ static HRESULT stream_Write(Iface *self, const uint8_t *pv, uint32_t cb, uint32_
     return S_OK;
 }
 
-static HRESULT stream_Seek(Iface *self, int64_t move, int64_t origin, uint64_t *position)
+static HRESULT stream_Seek(Iface *self, int64_t move, uint32_t origin, uint64_t *position)
 {
     MemoryStream *s = STREAM(self);
     int64_t from;
@@ -121,7 +121,7 @@ static HRESULT stream_CopyTo(Iface *self, Iface *target, uint64_t cb, uint64_t *
 }
 
 /* A memory stream has nothing to commit or revert. */
-static HRESULT stream_Commit(Iface *self, int64_t flags)
+static HRESULT stream_Commit(Iface *self, uint32_t flags)
 {
     (void)self; (void)flags;
     return S_OK;
@@ -134,7 +134,7 @@ static HRESULT stream_Revert(Iface *self)
 }
 
 /* Memory streams do not lock regions. */
-static HRESULT stream_LockRegion(Iface *self, uint64_t offset, uint64_t cb, int64_t type)
+static HRESULT stream_LockRegion(Iface *self, uint64_t offset, uint64_t cb, uint32_t type)
 {
     (void)self; (void)offset; (void)cb; (void)type;
     return STG_E_INVALIDFUNCTION;

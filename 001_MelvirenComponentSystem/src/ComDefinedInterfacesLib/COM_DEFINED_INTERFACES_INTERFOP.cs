@@ -38,7 +38,7 @@ namespace ComDefinedInterfacesLib
         new void Write(out byte pv, UInt32 cb, out UInt32 pcbWritten);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void Seek(Int64 dlibMove, Int64 dwOrigin, out UInt64 plibNewPosition);
+        void Seek(Int64 dlibMove, UInt32 dwOrigin, out UInt64 plibNewPosition);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void SetSize(UInt64 libNewSize);
@@ -48,16 +48,16 @@ namespace ComDefinedInterfacesLib
             UInt64 cb, out UInt64 pcbRead, out UInt64 pcbWritten);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void Commit(Int64 grfCommitFlags);
+        void Commit(UInt32 grfCommitFlags);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void Revert();
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void LockRegion(UInt64 libOffset, UInt64 cb, Int64 dwLockType);
+        void LockRegion(UInt64 libOffset, UInt64 cb, UInt32 dwLockType);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
-        void UnlockRegion(UInt64 libOffset, UInt64 cb, Int64 dwLockType);
+        void UnlockRegion(UInt64 libOffset, UInt64 cb, UInt32 dwLockType);
 
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType=MethodCodeType.Runtime)]
         void Stat(out ANSSTATSTG statStg, /*[in]*/ UInt32 grfStatFlag);

@@ -163,7 +163,7 @@ namespace Melviren.ComponentSystem.Interop
             {
                 hr = MelvirenCoCreateInstance(
                     classType.GUID,
-                    aggr,
+                    Marshal.GetObjectForIUnknown(aggr),
                     Definitions.CLSCTX_INPROC_SERVER,
                     Definitions.IID_IMelvirenUnknown,
                     out createdUnk);

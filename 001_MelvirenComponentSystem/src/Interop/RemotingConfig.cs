@@ -78,8 +78,9 @@ namespace Melviren.ComponentSystem.Interop
         /// </summary>
         public void RegisterPort(bool iAsClient)
         {
-            _chan = (iAsClient ? new TcpChannel() : new TcpChannel(Port));
-            ChannelServices.RegisterChannel(_chan, true);
+            TcpChannel chan = (iAsClient ? new TcpChannel() : new TcpChannel(Port));
+            ChannelServices.RegisterChannel(chan, true);
+            _chan = chan;
             if (_appName != null)
             {
                 RemotingConfiguration.ApplicationName = _appName;
