@@ -1,6 +1,6 @@
 /*
  * Stand-in for the component system's native library (ComponentSystem.231): the COM-style object
- * model shared by its classes. Written from the managed callers in 001_MelvirenComponentSystem;
+ * model shared by its classes. Written from the managed callers in Melviren.ComponentSystem;
  * vtable slots and signatures follow what Mono expects (see the README).
  */
 #ifndef COMPONENTSYSTEM_COM_H
