@@ -49,10 +49,10 @@ namespace Melmedex.DesignXplorer.CSharpOptimizerExample
                         point.put_Value(id, val);
                         break;
                     case MyVariableType.Continuouslist:
-                        int noOfElemets = _parametersvalues[id].Count();
+                        int noOfElements = _parametersvalues[id].Count();
                         // Next(n) is in [0, n), so every list entry is equally likely. An empty
                         // list gives index 0, and the indexer then throws.
-                        int listindex = _random.Next(noOfElemets);
+                        int listindex = _random.Next(noOfElements);
                         double listval = (double)_parametersvalues[id][listindex];
                         point.put_Value(id, listval);
                         break;

@@ -109,8 +109,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
 
                 case "SeedValue":
                     _seedValue = (int)propertyValue;
-                    string msg1 = "Random Generator Initialized with seed value = "+_seedValue+"\n";
-                    _services.PublishLogMessage(msg1);
+                    _services.PublishLogMessage("Random Generator Initialized with seed value = "+_seedValue+"\n");
                     // Setting the seed restarts the sequence, so the same seed reproduces the same
                     // candidates.
                     _random = new Random(_seedValue);
@@ -209,12 +208,11 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
                 enabledpts.Add(pt);
             }
 
-            string msg = "Number of Existing Points = " + count.ToString() + "\n";
-            _services.PublishLogMessage(msg);
+            _services.PublishLogMessage("Number of Existing Points = " + count.ToString() + "\n");
             _services.PublishLogMessage("Generation of random points...\n");
 
             //Generate two times more random Suggested points than _numberOfSamples (as if they were infeasible) 
-            for (int i = 0; i < (int)_numberOfSamples * 10 && actualcount < (int)_numberOfSamples * 2; actualcount++, i++)
+            for (int i = 0; i < _numberOfSamples * 10 && actualcount < _numberOfSamples * 2; actualcount++, i++)
             {
                 IPoint pt = GenerateRandomPoint();
                 _randomsamples.Add(pt);
@@ -222,8 +220,8 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
 
             // Existing points count toward the requested total. If they already meet or exceed it,
             // the result is zero or negative and no new point is picked.
-            int count2 = Math.Min(actualcount, _numberOfSamples - count);
-            for (int i = 0; i < count2; i++)
+            int nbnewsamples = Math.Min(actualcount, _numberOfSamples - count);
+            for (int i = 0; i < nbnewsamples; i++)
             {
                 // With no existing points there is nothing to measure against, so the first pool
                 // entry seeds the design.
@@ -241,7 +239,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
                     double maxmindist = 0.0;
                     // Index of the winning candidate in the random pool. It stays 0 when no
                     // candidate beats a distance of zero.
-                    int encoreplus = 0;
+                    int farthestindex = 0;
                     for (int j = 0; j < _randomsamples.Count; j++)
                     {
                         IPoint pt = _randomsamples[j];
@@ -263,15 +261,15 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
                         if (mindist > maxmindist)
                         {
                             maxmindist = mindist;
-                            encoreplus = j;
+                            farthestindex = j;
                         }
                     }
 
                     //Insert point into the list of enabled points and remove it from random samples
-                    IPoint pt2add = _randomsamples[encoreplus];
+                    IPoint pt2add = _randomsamples[farthestindex];
                     enabledpts.Add(pt2add);
                     _samples.Add(pt2add);
-                    _randomsamples.RemoveAt(encoreplus);
+                    _randomsamples.RemoveAt(farthestindex);
                 }
             }
 
@@ -317,8 +315,7 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
             // are still repeatable.
             if(_random == null)
             {
-                string msg = "Random Generator Initialized with seed value = " + _seedValue+ "\n";
-                _services.PublishLogMessage(msg);
+                _services.PublishLogMessage("Random Generator Initialized with seed value = " + _seedValue+ "\n");
                 _random = new Random(_seedValue);
             }
 
@@ -326,8 +323,8 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
             for (int i = 0; i < nbvar; i++)
             {
                 string id = _parameters[i];
-                MyVariableType MyVariableType = _parametertype[id];
-                switch (MyVariableType)
+                MyVariableType type = _parametertype[id];
+                switch (type)
                 {
                     case MyVariableType.Continuous:
                         {
@@ -385,8 +382,8 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
                     // pair cannot lower it.
                     for (int j = 0; j < nbparam && dist2 < mindist; j++)
                     {
-                        string parametertype = _parameters[j];
-                        double diff = Convert.ToDouble(pt.get_Value(parametertype)) - Convert.ToDouble(pt2.get_Value(parametertype));
+                        string parameterid = _parameters[j];
+                        double diff = Convert.ToDouble(pt.get_Value(parameterid)) - Convert.ToDouble(pt2.get_Value(parameterid));
                         dist2 += diff * diff;
                     }
 
@@ -411,8 +408,8 @@ namespace Melmedex.DesignXplorer.CSharpSamplingExample
             int nbparam = _parameters.Count;
             for (int j = 0; j < nbparam; j++)
             {
-                string parametertype = _parameters[j];
-                diff = Convert.ToDouble(pti.get_Value(parametertype)) - Convert.ToDouble(ptj.get_Value(parametertype));
+                string parameterid = _parameters[j];
+                diff = Convert.ToDouble(pti.get_Value(parameterid)) - Convert.ToDouble(ptj.get_Value(parameterid));
                 dist2 += diff * diff;
             }
             return dist2;
