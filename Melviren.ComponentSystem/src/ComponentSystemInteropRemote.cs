@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Runtime.Remoting.Activation;
 using System.Runtime.Remoting;
 using Melviren.ComponentSystem.Interop;
-using Melviren.ComponentSystem;
 
 namespace Melviren.ComponentSystem
 {
@@ -464,7 +463,7 @@ namespace Melviren.ComponentSystem
         /// </summary>
         public virtual void Receive(IEventInfoCpp iInfo)
         {
-            ((IEventObserverCpp)_impl).Receive(new Melviren.ComponentSystem.IEventInfoCppRemotable(iInfo));
+            ((IEventObserverCpp)_impl).Receive(new IEventInfoCppRemotable(iInfo));
         }
     }
 

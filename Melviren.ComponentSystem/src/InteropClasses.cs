@@ -27,7 +27,7 @@ namespace Melviren.ComponentSystem
         /// </summary>
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(VariantEnum), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(VariantEnum), IntPtr.Zero);
         }
     }
 
@@ -46,7 +46,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(VariantColl), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(VariantColl), IntPtr.Zero);
         }
     }
 
@@ -61,7 +61,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(DoubleColl), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(DoubleColl), IntPtr.Zero);
         }
     }
 
@@ -76,7 +76,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(GeneralValidation), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(GeneralValidation), IntPtr.Zero);
         }
     }
 
@@ -91,7 +91,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(ObjectSafetyImpl), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(ObjectSafetyImpl), IntPtr.Zero);
         }
     }
 
@@ -106,7 +106,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(EventInfoCppImpl), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(EventInfoCppImpl), IntPtr.Zero);
         }
     }
 
@@ -121,7 +121,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(ErrorInfoImpl), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(ErrorInfoImpl), IntPtr.Zero);
         }
     }
 
@@ -136,7 +136,7 @@ namespace Melviren.ComponentSystem
 
         private static IntPtr ClassFactoryCreateObjectDelegate(IntPtr aggr)
         {
-            return Melviren.ComponentSystem.Interop.MiniCom.MelvirenCoCreateInstance(typeof(MemoryStream), IntPtr.Zero);
+            return MiniCom.MelvirenCoCreateInstance(typeof(MemoryStream), IntPtr.Zero);
         }
     }
 }

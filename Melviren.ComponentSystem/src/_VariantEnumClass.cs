@@ -4,7 +4,6 @@ namespace Melviren.ComponentSystem
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    // The class Melviren.ComponentSystem._VariantEnumClass is externally visible
     [ComImport]
     [TypeLibType(TypeLibTypeFlags.FCanCreate)]
     [ClassInterface(ClassInterfaceType.None)]

@@ -17,26 +17,26 @@ namespace Melviren.ComponentSystem.Interop
         /// is thrown at first use, not at type load.
         /// </summary>
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenSetRegistryPath")]
-        public static extern uint SetRegistryPath([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath);
+        public static extern uint SetRegistryPath([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath);
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenSetExternalSOPath")]
-        public static extern uint SetExternalSOPath([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath);
+        public static extern uint SetExternalSOPath([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath);
         /// <summary>
         /// On success the native side returns oNEntries ProgIDs and GUID pointers through unmanaged
         /// arrays, so callers walk exactly oNEntries elements and must not read past that count.
         /// </summary>
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenGetRegisteredCoClasses")]
-        internal unsafe static extern uint GetRegisteredCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath, out uint oNEntries,
+        internal unsafe static extern uint GetRegisteredCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath, out uint oNEntries,
                                                                        out IntPtr* oProgIDs, out IntPtr** oGuids);
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenGetRuntimeRegisteredCoClasses")]
-        internal unsafe static extern uint GetRuntimeRegisteredCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath, out uint oNEntries,
+        internal unsafe static extern uint GetRuntimeRegisteredCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath, out uint oNEntries,
                                                                               out IntPtr** oGuids, out IntPtr** oRuntimeTokens);
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenPerformCustomRegistrationForMelvirenRegistry")]
-        internal unsafe static extern uint PerformCustomRegistrationForMelvirenRegistry([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath,
-                                                                                        Melviren.ComponentSystem.Interop.Definitions.MelvirenRegAction regMode);
+        internal unsafe static extern uint PerformCustomRegistrationForMelvirenRegistry([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath,
+                                                                                        Definitions.MelvirenRegAction regMode);
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenRegisterCoClassesByRuntimeToken")]
         internal unsafe static extern uint RegisterCoClassesByRuntimeToken([MarshalAs(UnmanagedType.LPStruct)][In] System.Guid runtimeToken);
         [DllImport("ComponentSystem.231.dll", EntryPoint="MelvirenRegisterCoClasses")]
-        private static extern uint RegisterCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(Melviren.ComponentSystem.Interop.BSTRMarshaler))] string iPath);
+        private static extern uint RegisterCoClasses([MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef = typeof(BSTRMarshaler))] string iPath);
         /// <summary>
         /// The GUIDs are passed by pointer through LPStruct, matching REFCLSID and REFIID in the
         /// native signature. The return value is an HRESULT held as uint, so failure codes show up
@@ -139,9 +139,9 @@ namespace Melviren.ComponentSystem.Interop
             }
             if (!coinitialized)
             {
-                // The flag is set whatever rc returns, so a failed or already-initialized
+                // The flag is set whatever CoInitialize returns, so a failed or already-initialized
                 // CoInitialize is not retried on this thread.
-                uint rc = CoInitialize(IntPtr.Zero);
+                CoInitialize(IntPtr.Zero);
                 coinitialized = true;
             }
         }
@@ -154,7 +154,7 @@ namespace Melviren.ComponentSystem.Interop
         public static IntPtr MelvirenCoCreateInstance(Type classType, IntPtr aggr)
         {
             const uint CLASS_E_NOAGGREGATION = 0x80040110;
-            Interop.MiniCom.InitializeComponentSystem();
+            InitializeComponentSystem();
             IntPtr createdUnk = IntPtr.Zero;
             // Starting hr at CLASS_E_NOAGGREGATION makes the non-aggregated path below run when
             // aggr is zero.
